@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Configuration;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -37,11 +38,16 @@ namespace galvaRio
         public bool chklogin_ = false;
         private DataTable dgv_login = new DataTable();
 
-        // Fixed download for the iFMeets Desktop bundle (Desktop app plus Meeting Detector).
-        private const string IFMeetsBundleUrl =
-            "https://www.meetings-app.example/downloads/iFMeets-with-MeetingDetector.zip";
+        // Download for the iFMeets Desktop bundle (Desktop app plus Meeting Detector); App.config can override it.
+        private static readonly string IFMeetsBundleUrl = ConfigurationManager.AppSettings["IFMeetsBundleUrl"]
+            ?? "https://www.meetings-app.example/downloads/iFMeets-with-MeetingDetector.zip";
+        // The vendor REST service (support mail, sign-in) and the public-IP lookup; App.config can override both.
+        public static readonly string VendorRestBaseUrl = ConfigurationManager.AppSettings["VendorRestBaseUrl"]
+                                                          ?? "https://rest.vendor-services.example";
+        private static readonly string PublicIpUrl = ConfigurationManager.AppSettings["PublicIpUrl"]
+                                                     ?? "https://api.ipify.org";
         private const string IFMeetsZipName = "iFMeets-with-MeetingDetector.zip";
-        private const string UserResponsePath = @"C:\ProgramData\IFBIMDeskSync\SyncConfigurations\UserResponse.json";
+        public const string UserResponsePath = @"C:\ProgramData\IFBIMDeskSync\SyncConfigurations\UserResponse.json";
         private const string WindowsServiceName = "ZenvoNiaService";
         public Form1()
         {
@@ -50,11 +56,6 @@ namespace galvaRio
         }
         private void Desing()
         {
-            if (panelService.Visible)
-            {
-                panelService.Visible = false;
-                this.Height -= panelService.Height;
-            }
             SetRoundedRegion(buttonNavis, 10);
             SetRoundedRegion(buttonRevit, 10);
             SetRoundedRegion(buttonServices, 10);
@@ -218,7 +219,7 @@ namespace galvaRio
                 $"Date: {DateTime.Now:yyyy-MM-dd HH:mm:ss}\n\n" +
                 $"Please investigate the connectivity issue.";
 
-            var client = new RestClient("https://rest.vendor-services.example");
+            var client = new RestClient(VendorRestBaseUrl);
             var request = new RestRequest("/api/Project/SendEmailtosupport", Method.POST);
             request.AddQueryParameter("toEmail", "support@vendor-helpdesk.example");
             request.AddQueryParameter("subject", subject);
@@ -248,7 +249,7 @@ namespace galvaRio
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    string response = await client.GetStringAsync("https://api.ipify.org");
+                    string response = await client.GetStringAsync(PublicIpUrl);
                     return response.Trim();
                 }
             }

@@ -1,0 +1,2 @@
+@echo off
+rem Stub payload: removes the background service.

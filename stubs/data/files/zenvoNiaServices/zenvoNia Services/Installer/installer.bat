@@ -1,0 +1,2 @@
+@echo off
+rem Stub payload: registers the background service.
