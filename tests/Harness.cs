@@ -1,5 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -29,21 +30,23 @@ namespace galvaRio.Tests
         public StubServer()
         {
             Reset();
+            if (Listening()) throw new InvalidOperationException("Port 5091 is taken: stop the server that holds it.");
             server = Process.Start(new ProcessStartInfo("dotnet",
                 "\"" + Root + "/stubs/Server/bin/Debug/net10.0/StubServer.dll\" --urls http://127.0.0.1:5091 " +
                 "--Logging:LogLevel:Default Warning \"" + DataDir + "\"") { UseShellExecute = false });
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 100 && !Listening(); i++) Thread.Sleep(200);
+        }
+
+        private static bool Listening()
+        {
+            try
             {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", 5091)) return;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(200);
-                }
+                using (new TcpClient("127.0.0.1", 5091)) return true;
             }
-            throw new InvalidOperationException("The stub server did not start.");
+            catch (SocketException)
+            {
+                return false;
+            }
         }
 
         /// <summary>Serves the default data again.</summary>
@@ -134,63 +137,95 @@ namespace galvaRio.Tests
         }
     }
 
-    /// <summary>Runs a form as Program does (Application.Run on an STA thread) and answers the dialogs that it opens.</summary>
+    /// <summary>Runs a form as Program does (Application.Run on the STA thread) and answers the dialogs that it opens.</summary>
     public static class Ui
     {
+        // One UI thread for all the tests: Mono's WindowsFormsSynchronizationContext posts every await's
+        // continuation to a control of the first thread that made one.
+        private static readonly BlockingCollection<Action> Work = StartUiThread();
+
+        private static BlockingCollection<Action> StartUiThread()
+        {
+            var work = new BlockingCollection<Action>();
+            var thread = new Thread(() => { foreach (Action run in work.GetConsumingEnumerable()) run(); }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return work;
+        }
+
         /// <param name="onDialog">Called on the UI thread each time another form becomes visible.</param>
         /// <param name="done">Called on the UI thread every 100 ms; the main form is closed once it holds.</param>
         /// <returns>The main form's controls by name, to read what it showed last.</returns>
-        public static Dictionary<string, Control> Run(Func<Form> create, Action<Form> onDialog, Func<Form, bool> done, int seconds = 90)
+        public static Dictionary<string, Control> Run(Func<Form> create, Action<Form> onDialog, Func<Form, bool> done, int seconds = 60)
         {
             var controls = new Dictionary<string, Control>();
             Exception error = null;
-            bool timedOut = false;
-            var thread = new Thread(() =>
+            Form main = null;
+            var finished = new ManualResetEventSlim();
+            Work.Add(() =>
             {
                 try
                 {
-                    Form main = create();
+                    main = create();
                     Collect(main, controls);
-                    var seen = new HashSet<Form>();
-                    DateTime deadline = DateTime.Now.AddSeconds(seconds);
-                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                    timer.Tick += (sender, e) =>
-                    {
-                        try
-                        {
-                            List<Form> visible = Application.OpenForms.Cast<Form>().Where(f => f != main && f.Visible).ToList();
-                            seen.RemoveWhere(f => !visible.Contains(f));
-                            foreach (Form dialog in visible.Where(f => seen.Add(f)))
-                                onDialog(dialog);
-                            if (DateTime.Now > deadline)
-                            {
-                                timedOut = true;
-                                foreach (Form dialog in visible) dialog.Close();
-                            }
-                            if (timedOut || done(main))
-                            {
-                                timer.Stop();
-                                main.Close();
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            error = error ?? ex;
-                            timedOut = true;
-                        }
-                    };
-                    timer.Start();
                     Application.Run(main);
-                    timer.Stop();
                 }
                 catch (Exception ex)
                 {
                     error = error ?? ex;
                 }
+                finally
+                {
+                    finished.Set();
+                }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+
+            // The steps are posted from this thread, so that a step that opens a modal dialog leaves the
+            // UI thread free to run the step that answers it.
+            Action<Action> post = step => main.BeginInvoke(new Action(() =>
+            {
+                try { step(); }
+                catch (Exception ex) { error = error ?? ex; }
+            }));
+            var shows = new Dictionary<Form, int>();     // times each dialog was shown; kept on the UI thread
+            var handled = new Dictionary<Form, int>();
+            int checking = 0;
+            DateTime deadline = DateTime.Now.AddSeconds(seconds);
+            bool timedOut = false;
+            while (!finished.Wait(100))
+            {
+                if (main == null || !main.IsHandleCreated) continue;
+                timedOut = DateTime.Now > deadline || error != null;
+                try
+                {
+                    var visible = (List<KeyValuePair<Form, int>>)main.Invoke(new Func<List<KeyValuePair<Form, int>>>(() =>
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main && !shows.ContainsKey(f)))
+                        {
+                            shows[f] = f.Visible ? 1 : 0;
+                            f.VisibleChanged += (sender, e) => { if (f.Visible) shows[f]++; };
+                        }
+                        return shows.Where(s => s.Key.Visible).ToList();
+                    }));
+                    foreach (KeyValuePair<Form, int> dialog in visible)
+                    {
+                        if (handled.TryGetValue(dialog.Key, out int count) && count == dialog.Value) continue;
+                        handled[dialog.Key] = dialog.Value;
+                        post(() => onDialog(dialog.Key));
+                    }
+                    if (timedOut)
+                        post(() => { foreach (var dialog in visible) dialog.Key.Close(); main.Close(); });
+                    else if (Interlocked.Exchange(ref checking, 1) == 0)
+                        post(() => { if (done(main)) main.Close(); checking = 0; });
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+                catch (InvalidOperationException)
+                {
+                    // the window closed meanwhile
+                }
+            }
             if (error != null) throw new Exception("UI step failed", error);
             Assert.False(timedOut, "The form did not reach the expected state in time.");
             return controls;

@@ -47,5 +47,74 @@ namespace galvaRio.Tests
             Assert.True(File.Exists(run + Drive.Plugins + "zenvoNia Services/IFSmart.WorkerService.dll"));
             Assert.Contains(Drive.CommandLines(run), line => line.Contains("installer.bat"));
         }
+
+        [Fact]
+        public void SignInRefusesEmptyBoxesOffersRetryAfterWrongPasswordAndSavesTheUser()
+        {
+            string run = Drive.Prepare();
+            string service = run + Drive.Plugins + "zenvoNia Services/";
+            Drive.Compile(service + "IFSmart.WorkerService.dll", "1.0.1.1");
+            Directory.CreateDirectory(service + "Installer");
+            File.WriteAllText(service + "Installer/Uninstaller.bat", "");
+            File.WriteAllText(service + "Installer/installer.bat", "");
+            var messages = new List<string>();
+            int logins = 0;
+            bool openAfterEmpty = false;
+
+            Dictionary<string, Control> shown = Ui.Run(() => new Form1(), dialog =>
+            {
+                if (dialog is WellCome) dialog.Close();
+                else if (dialog is Login && ++logins == 1)
+                {
+                    Ui.SignInWith(dialog, "", "");
+                    openAfterEmpty = dialog.Visible;
+                    Ui.SignInWith(dialog, "demo@example.com", "wrong");
+                }
+                else if (dialog is Login) Ui.SignInWith(dialog, "demo@example.com", "demo1234");
+                else { messages.Add(Ui.MessageText(dialog)); dialog.DialogResult = DialogResult.OK; }
+            }, main => Drive.CommandLines(run).Length == 2);
+
+            Assert.True(openAfterEmpty);
+            Assert.Equal(new[] { "Please enter your email and password.", "Login failed.\nInvalid email or password." }, messages);
+            Assert.Equal(2, logins);   // a refusal closes the dialog with Abort, which Form1 answers with one more try
+            Assert.Contains("\"UserId\":101", File.ReadAllText(run + Drive.SyncConfigurations + "UserResponse.json"));
+            Assert.Equal("1.0.2.0", shown["labelNavis"].Text);
+            Assert.True(shown["buttonLogOut"].Visible);
+            // signed in just now with the service installed: it is registered again
+            Assert.Contains("Uninstaller.bat", Drive.CommandLines(run)[0]);
+            Assert.Contains("installer.bat", Drive.CommandLines(run)[1]);
+        }
+
+        [Fact]
+        public void LogOutButtonCancelKeepsWindowAndSignInShowsVersionsAgain()
+        {
+            string run = Drive.Prepare();
+            Drive.SignIn(run);
+            stub.Publish("BackgroundService", "");
+            int step = 0;
+            bool openAfterCancel = false;
+
+            Dictionary<string, Control> shown = Ui.Run(() => new Form1(), dialog =>
+            {
+                if (dialog is WellCome) dialog.Close();
+                else if (dialog is Login && step == 1) dialog.DialogResult = DialogResult.Cancel;
+                else if (dialog is Login) Ui.SignInWith(dialog, "demo@example.com", "demo1234");
+            }, main =>
+            {
+                if (step == 0 && Ui.Find<Label>(main, "labelNavis").Text == "1.0.2.0")
+                {
+                    stub.Publish("Navisworks Manage", "2.0.0.0");
+                    step = 1;
+                    Ui.Click(main, "buttonLogOut");
+                    openAfterCancel = main.Visible;
+                    step = 2;
+                    Ui.Click(main, "buttonLogOut");
+                }
+                return step == 2 && Ui.Find<Label>(main, "labelNavis").Text == "2.0.0.0";
+            });
+
+            Assert.True(openAfterCancel);
+            Assert.Equal("2.0.0.0", shown["labelNavis"].Text);
+        }
     }
 }
