@@ -9,6 +9,10 @@ cd "${1:-run}"
 mkdir -p C/ProgramData/Autodesk/ApplicationPlugins C/ProgramData/IFBIMDeskSync/SyncConfigurations C/Users/Public/Integrator_IMP
 # Mono turns the backslashes of a started process's working folder into slashes: C:/... leads to the same tree.
 ln -sfn C 'C:'
+# It also drops the drive from the file name of a program that it starts: C:\ProgramData\... is /ProgramData/...
+if [ -w / ] && { [ -L /ProgramData ] || [ ! -e /ProgramData ]; }; then
+    ln -sfn "$PWD/C/ProgramData" /ProgramData
+fi
 plugins='C:\ProgramData\Autodesk\ApplicationPlugins'
 sync='C:\ProgramData\IFBIMDeskSync\SyncConfigurations'
 for windowsPath in \
@@ -26,3 +30,7 @@ for windowsPath in \
 do
     ln -sfn "C/$(printf '%s' "${windowsPath#C:\\}" | tr '\\' /)" "$windowsPath"
 done
+# Mono hands a managed program's Windows name to the new runtime, which opens it from the program's working
+# folder: the iFMeets folder holds a link of that name too.
+mkdir -p C/ProgramData/Autodesk/ApplicationPlugins/iFMeets
+ln -sfn iFMeets.Desktop.exe "C/ProgramData/Autodesk/ApplicationPlugins/iFMeets/$plugins\\iFMeets\\iFMeets.Desktop.exe"

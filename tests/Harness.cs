@@ -154,7 +154,7 @@ namespace galvaRio.Tests
         }
 
         /// <param name="onDialog">Called on the UI thread each time another form becomes visible.</param>
-        /// <param name="done">Called on the UI thread every 100 ms; the main form is closed once it holds.</param>
+        /// <param name="done">Called on the UI thread every 100 ms while no dialog is open; the main form is closed once it holds.</param>
         /// <returns>The main form's controls by name, to read what it showed last.</returns>
         public static Dictionary<string, Control> Run(Func<Form> create, Action<Form> onDialog, Func<Form, bool> done, int seconds = 60)
         {
@@ -194,8 +194,9 @@ namespace galvaRio.Tests
             bool timedOut = false;
             while (!finished.Wait(100))
             {
-                if (main == null || !main.IsHandleCreated) continue;
                 timedOut = DateTime.Now > deadline || error != null;
+                if (main == null && timedOut) break;
+                if (main == null || !main.IsHandleCreated) continue;
                 try
                 {
                     var visible = (List<KeyValuePair<Form, int>>)main.Invoke(new Func<List<KeyValuePair<Form, int>>>(() =>
@@ -215,7 +216,7 @@ namespace galvaRio.Tests
                     }
                     if (timedOut)
                         post(() => { foreach (var dialog in visible) dialog.Key.Close(); main.Close(); });
-                    else if (Interlocked.Exchange(ref checking, 1) == 0)
+                    else if (visible.Count == 0 && Interlocked.Exchange(ref checking, 1) == 0)
                         post(() => { if (done(main)) main.Close(); checking = 0; });
                 }
                 catch (ObjectDisposedException)
