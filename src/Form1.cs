@@ -181,6 +181,7 @@ namespace galvaRio
                     buttonLogOut.Visible = false;
                     Close();
                 }
+                login.Dispose();
             }
 
         }
@@ -1066,6 +1067,7 @@ namespace galvaRio
                     }
 
                 }
+                login.Dispose();
             }
             catch (Exception)
             {

@@ -36,6 +36,10 @@ namespace galvaRio
                     string userDetails = Path.GetFullPath(Form1.UserResponsePath);
                     Directory.CreateDirectory(Path.GetDirectoryName(userDetails));
                     File.WriteAllText(userDetails, response.Content);
+                    if (Application.OpenForms["Form1"] is Form1 form1)
+                    {
+                        form1.chklogin_ = true;
+                    }
                     DialogResult = DialogResult.OK;
                 }
                 else

@@ -85,10 +85,9 @@ namespace galvaRio.Tests
         }
 
         [Fact]
-        public void LogOutButtonCancelKeepsWindowAndSignInShowsVersionsAgain()
+        public void LogOutButtonCancelKeepsWindowAfterSignInThisRunAndSignInShowsVersionsAgain()
         {
             string run = Drive.Prepare();
-            Drive.SignIn(run);
             stub.Publish("BackgroundService", "");
             int step = 0;
             bool openAfterCancel = false;
