@@ -76,6 +76,7 @@ namespace galvaRio
             path.AddArc(bounds.X, bounds.Bottom - radius, radius, radius, 90, 90);
             path.CloseFigure();
             this.Region = new Region(path);
+            path.Dispose();
         }
 
         private void SetRoundedRegion(Control control, int radius)
@@ -92,6 +93,7 @@ namespace galvaRio
             path.CloseFigure();
 
             control.Region = new Region(path);
+            path.Dispose();
         }
         private async void Form1_Load(object sender, EventArgs e)
         {
@@ -492,8 +494,8 @@ namespace galvaRio
                     downloadUrl = release.DownloadUrl;
                     labelMsg.Text = "";
                     progressBar1.Value = 0;
+                    await DownloadFileWithProgressAsync();   // the old bundle goes only once the new one is here
                     DeleteOldVersion(Path.Combine(extractFolder, "zenvoNiaApps.bundle"));
-                    await DownloadFileWithProgressAsync();
                     await ExtractZipWithProgressAsync();
 
                     progressBar1.Value = 0;
@@ -510,6 +512,10 @@ namespace galvaRio
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                labelMsg.Text = "";
+                progressBar1.Value = 0;
+                MessageBox.Show("Navisworks plugin update failed:\n" + ex.Message, "Plugin Installer",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         private async void buttonServices_Click(object sender, EventArgs e)
@@ -621,6 +627,7 @@ namespace galvaRio
                 downloadUrl = release.DownloadUrl;
                 labelMsg.Text = "";
                 progressBar1.Value = 0;
+                await DownloadFileWithProgressAsync();   // the old service goes only once the new one is here
 
                 // Find the installed service's folder via the managed service DLL before uninstalling.
                 string oldServiceDll = Directory.EnumerateFiles(extractFolder, "IFSmart.WorkerService.dll",
@@ -628,10 +635,9 @@ namespace galvaRio
                 string oldServiceFolder = GetPluginRootFolder(oldServiceDll) ??
                     Path.Combine(extractFolder, "zenvoNia Services");
 
-                RunUnInstallServices();   // uninstall the old version BEFORE overwriting its files
+                await Task.Run(() => RunUnInstallServices());   // uninstall the old version BEFORE overwriting its files
                 DeleteOldVersion(oldServiceFolder);
 
-                await DownloadFileWithProgressAsync();
                 await ExtractZipWithProgressAsync();
 
                 string UserDetails = UserResponsePath;
@@ -684,8 +690,8 @@ namespace galvaRio
                     downloadUrl = release.DownloadUrl;
                     labelMsg.Text = "";
                     progressBar1.Value = 0;
+                    await DownloadFileWithProgressAsync();   // the old bundle goes only once the new one is here
                     DeleteOldVersion(Path.Combine(extractFolder, "zenvoNiaRevitApps.bundle"));
-                    await DownloadFileWithProgressAsync();
                     await ExtractZipWithProgressAsync();
 
                     progressBar1.Value = 0;
@@ -701,6 +707,10 @@ namespace galvaRio
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                labelMsg.Text = "";
+                progressBar1.Value = 0;
+                MessageBox.Show("Revit plugin update failed:\n" + ex.Message, "Plugin Installer",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         private async Task DownloadFileWithProgressAsync()
@@ -711,6 +721,19 @@ namespace galvaRio
 
                 if (string.IsNullOrEmpty(downloadUrl))
                     throw new InvalidOperationException("No download URL was returned by the update service.");
+
+                // The downloaded .zip sits directly in ApplicationPlugins, next to the plugin
+                // folders. Delete one left by an earlier run before downloading over it.
+                try
+                {
+                    string zip = localFilePath + DownlodFileName;
+                    if (!string.IsNullOrEmpty(DownlodFileName) && File.Exists(zip))
+                    {
+                        File.SetAttributes(zip, FileAttributes.Normal);
+                        File.Delete(zip);
+                    }
+                }
+                catch { }
 
                 progressBar1.Maximum = 100;
                 var progress = new Progress<int>(p => progressBar1.Value = p);
@@ -766,19 +789,6 @@ namespace galvaRio
         private void DeleteOldVersion(string folder)
         {
             labelMsg.Text = "Removing old version...";
-
-            // The downloaded .zip sits directly in ApplicationPlugins, next to the plugin
-            // folders. Delete it explicitly rather than relying on clearing the folder.
-            try
-            {
-                string zip = localFilePath + DownlodFileName;
-                if (!string.IsNullOrEmpty(DownlodFileName) && File.Exists(zip))
-                {
-                    File.SetAttributes(zip, FileAttributes.Normal);
-                    File.Delete(zip);
-                }
-            }
-            catch { }
 
             if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
             {
@@ -1121,12 +1131,12 @@ namespace galvaRio
                 progressBar1.Value = 0;
 
                 Directory.CreateDirectory(localFilePath);
+                await DownloadFileWithProgressAsync();   // the old app goes only once the new one is here
 
                 // Close anything holding the old exe / its bundled DLLs open before extracting over it.
                 StopIFMeetsProcesses();
                 DeleteOldVersion(iFMeetsFolder);
 
-                await DownloadFileWithProgressAsync();
                 await ExtractZipWithProgressAsync();
 
                 // Make sure the unpack produced the exe.

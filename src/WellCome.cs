@@ -39,6 +39,7 @@ namespace galvaRio
             Gp.AddArc(Rect.X, Rect.Bottom - Radius, Radius, Radius, 90, 90);
             Gp.CloseFigure();
             Region = new Region(Gp);
+            Gp.Dispose();
         }
         Timer timer;
         private void WellCome_Load(object sender, EventArgs e)
@@ -73,8 +74,10 @@ namespace galvaRio
                    await ExtractZipWithProgressAsync();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Service download failed:\n" + ex.Message, "Plugin Installer",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -106,9 +109,17 @@ namespace galvaRio
                 using (ZipArchive archive = ZipFile.OpenRead(localFilePath + DownlodFileName))
                 {
                     int totalEntries = archive.Entries.Count;
+
+                    string basePath = Path.GetFullPath(extractFolder);
+                    if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                        basePath += Path.DirectorySeparatorChar;
+
                     foreach (ZipArchiveEntry entry in archive.Entries)
                     {
-                        string destinationPath = Path.Combine(extractFolder, entry.FullName);
+                        string destinationPath = Path.GetFullPath(Path.Combine(extractFolder, entry.FullName));
+                        if (!destinationPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
+                            throw new IOException(
+                                "The archive entry '" + entry.FullName + "' points outside " + extractFolder + ".");
 
                         if (string.IsNullOrEmpty(entry.Name))
                         {

@@ -43,31 +43,59 @@ namespace galvaRio.Tests
         }
 
         [Fact]
-        public void NavisworksYesReplacesTheBundleAndRevitNoChangesNothing()
+        public void FailedDownloadKeepsTheOldBundleAndIsReportedNavisworksYesReplacesItRevitNoChangesNothing()
         {
             string bundle = run + Drive.Plugins + "zenvoNiaApps.bundle/";
+            string revitBundle = run + Drive.Plugins + "zenvoNiaRevitApps.bundle/";
             Directory.CreateDirectory(bundle);
             File.WriteAllText(bundle + "old.txt", "");
+            Directory.CreateDirectory(revitBundle);
+            File.WriteAllText(revitBundle + "old.txt", "");
+            stub.Publish("Navisworks Manage", "1.0.2.0", "missing.zip");
+            stub.Publish("Revit", "1.0.2.0", "missing.zip");
+            int revitAsked = 0;
+            bool keptAfterFailure = false;
 
             Dictionary<string, Control> shown = Run(
-                text => text.StartsWith("Navisworks") ? DialogResult.Yes : text.StartsWith("Revit") ? DialogResult.No : DialogResult.OK,
+                text => text.StartsWith("Navisworks must") ? DialogResult.Yes
+                    : text.StartsWith("Revit must") ? (revitAsked++ == 0 ? DialogResult.No : DialogResult.Yes) : DialogResult.OK,
                 main => { Ui.Click(main, "buttonNavis"); return true; },
+                main =>
+                {
+                    if (messages.Count < 2) return false;
+                    keptAfterFailure = File.Exists(bundle + "old.txt") && Ui.Find<Label>(main, "labelMsg").Text == "";
+                    stub.Publish("Navisworks Manage", "1.0.2.0", "zenvoNiaApps.zip");
+                    Ui.Click(main, "buttonNavis");
+                    return true;
+                },
                 main => messages.Contains("updated successfully..."),
-                main => { Ui.Click(main, "buttonRevit"); return true; });
+                main => { Ui.Click(main, "buttonRevit"); return true; },
+                main => { Ui.Click(main, "buttonRevit"); return true; },
+                main => messages.Count == 7);
 
+            Assert.StartsWith("Navisworks plugin update failed:", messages[1]);
+            Assert.True(keptAfterFailure);
             Assert.Equal("✅Updated", shown["buttonNavis"].Text);
             Assert.True(File.Exists(bundle + "Contents/v25/IFBIMIntegration.V22.dll"));
             Assert.False(File.Exists(bundle + "old.txt"));
-            Assert.Equal(3, messages.Count);
+            Assert.StartsWith("Revit must", messages[5]);
+            Assert.StartsWith("Revit plugin update failed:", messages[6]);
             Assert.Equal("Install", shown["buttonRevit"].Text);
-            Assert.False(Directory.Exists(run + Drive.Plugins + "zenvoNiaRevitApps.bundle"));
+            Assert.Equal("", shown["labelMsg"].Text);
+            Assert.True(File.Exists(revitBundle + "old.txt"));
         }
 
         [Fact]
-        public void ServiceByHandReportsAFailedDownloadThenReplacesTheInstalledCopy()
+        public void ServiceFailedDownloadsKeepTheInstalledCopyByHandIsReportedThenReplacesIt()
         {
             stub.Publish("BackgroundService", "1.0.1.1", "missing.zip");   // the automatic install at the start fails quietly
             string services = run + Drive.Plugins + "zenvoNia Services/";
+            Directory.CreateDirectory(services + "Installer");
+            File.WriteAllText(services + "IFSmart.WorkerService.dll", "");
+            File.WriteAllText(services + "Installer/Uninstaller.bat", "");
+            File.WriteAllText(services + "old.txt", "");
+            File.WriteAllText(run + Drive.SyncConfigurations + "ProjectsSync.db", "");
+            bool keptAfterFailures = false;
 
             Dictionary<string, Control> shown = Run(text => DialogResult.OK,
                 main => Ui.Find<Button>(main, "buttonServices").Enabled,
@@ -75,11 +103,7 @@ namespace galvaRio.Tests
                 main => messages.Count == 1 && Ui.Find<Button>(main, "buttonServices").Enabled,
                 main =>
                 {
-                    Directory.CreateDirectory(services + "Installer");
-                    File.WriteAllText(services + "IFSmart.WorkerService.dll", "");
-                    File.WriteAllText(services + "Installer/Uninstaller.bat", "");
-                    File.WriteAllText(services + "old.txt", "");
-                    File.WriteAllText(run + Drive.SyncConfigurations + "ProjectsSync.db", "");
+                    keptAfterFailures = File.Exists(services + "old.txt") && Drive.CommandLines(run).Length == 0;
                     stub.Publish("BackgroundService", "1.0.1.1", "zenvoNiaServices.zip");
                     Ui.Click(main, "buttonServices");
                     return true;
@@ -87,6 +111,7 @@ namespace galvaRio.Tests
                 main => Ui.Find<Label>(main, "labelServicesMsg").Text != "");
 
             Assert.StartsWith("Service update failed:", messages[0]);
+            Assert.True(keptAfterFailures);
             Assert.Equal("updated successfully...", messages[1]);
             Assert.Equal("✅Updated", shown["buttonServices"].Text);
             Assert.Equal("Please wait for 10–15 minutes before using the service.", shown["labelServicesMsg"].Text);
@@ -130,12 +155,12 @@ namespace galvaRio.Tests
 
             Dictionary<string, Control> shown = Run(text => DialogResult.Yes,
                 main => { Ui.Click(main, "buttonNavis"); return true; },
-                main => Ui.Find<Label>(main, "labelMsg").Text == "ExtractFolder...");
+                main => messages.Count == 2);
 
             Assert.False(File.Exists(run + "C/ProgramData/Autodesk/evil.txt"));
             Assert.False(File.Exists(run + "evil.txt"));
             Assert.Equal("Install", shown["buttonNavis"].Text);
-            Assert.Single(messages);
+            Assert.StartsWith("Navisworks plugin update failed:", messages[1]);
         }
     }
 }
