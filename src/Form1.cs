@@ -1163,6 +1163,8 @@ namespace galvaRio
             {
                 MessageBox.Show("Download failed: " + netEx.Message, "Network Error",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
+                labelMsg.Text = "";
+                progressBar1.Value = 0;
                 buttoniFMeetsDesktop.Text = "Install";
                 buttoniFMeetsDesktop.Enabled = true;
             }
@@ -1170,6 +1172,8 @@ namespace galvaRio
             {
                 MessageBox.Show("Error: " + ex.Message, "Error",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
+                labelMsg.Text = "";
+                progressBar1.Value = 0;
                 buttoniFMeetsDesktop.Text = "Install";
                 buttoniFMeetsDesktop.Enabled = true;
             }

@@ -125,20 +125,33 @@ namespace galvaRio.Tests
         }
 
         [Fact]
-        public void IFMeetsInstallReplacesTheAppRemovesTheLegacyOneAndOpenStartsIt()
+        public void IFMeetsFailedDownloadIsReportedThenInstallReplacesTheAppRemovesTheLegacyOneAndOpenStartsIt()
         {
             string opened = run + "opened.txt";
             Drive.Compile(stub.FilePath("iFMeets-with-MeetingDetector/iFMeets/iFMeets.Desktop.exe"), "1.0.0.2",
                 "System.IO.File.WriteAllText(\"" + opened + "\", \"\");");
             Directory.CreateDirectory(run + Drive.Plugins + "iFMeetsDesktop");
+            string bundle = stub.FilePath("iFMeets-with-MeetingDetector");
+            Directory.Move(bundle, bundle + ".away");   // the first download fails
+            bool statusCleared = false;
 
             Run(text => text.StartsWith("iFMeets and the Meeting Detector") ? DialogResult.Yes : DialogResult.OK,
                 main => { Ui.Click(main, "buttoniFMeetsDesktop"); return true; },
+                main =>
+                {
+                    if (messages.Count < 2) return false;
+                    statusCleared = Ui.Find<Label>(main, "labelMsg").Text == "";
+                    Directory.Move(bundle + ".away", bundle);
+                    Ui.Click(main, "buttoniFMeetsDesktop");
+                    return true;
+                },
                 main => Ui.Find<Button>(main, "buttoniFMeetsDesktop").Text == "Open",
                 main => { Ui.Click(main, "buttoniFMeetsDesktop"); return true; },
                 main => File.Exists(opened));
 
-            Assert.Equal("iFMeets.Desktop installed successfully!", messages[1]);
+            Assert.StartsWith("Download failed:", messages[1]);
+            Assert.True(statusCleared);
+            Assert.Equal("iFMeets.Desktop installed successfully!", messages[3]);
             Assert.True(File.Exists(run + Drive.Plugins + "iFMeets/iFMeets.Desktop.exe"));
             Assert.False(Directory.Exists(@"C:\ProgramData\Autodesk\ApplicationPlugins\iFMeetsDesktop"));
         }
