@@ -156,7 +156,6 @@ namespace galvaRio
                 if (result == DialogResult.OK)
                 {
                     buttonLogOut.Visible = true;
-                    buttonLogOut.Visible = true;
                     Desing();
                     justLoggedIn = true;
                     await GetPulginVersion();
@@ -171,7 +170,6 @@ namespace galvaRio
                     }
                     else if (result1 == DialogResult.OK)
                     {
-                        buttonLogOut.Visible = true;
                         buttonLogOut.Visible = true;
                         Desing();
                         justLoggedIn = true;
@@ -359,8 +357,7 @@ namespace galvaRio
             if (File.Exists(filePathRevit))
             {
                 FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(filePathRevit);
-                Vrevit = versionInfo.FileVersion;
-                Vrevit = versionInfo.FileVersion; ; // Only version
+                Vrevit = versionInfo.FileVersion; // Only version
             }
             string rootPath = @"C:\ProgramData\Autodesk\ApplicationPlugins";
 
@@ -1058,7 +1055,6 @@ namespace galvaRio
                     }
                     else if (result1 == DialogResult.OK)
                     {
-                        buttonLogOut.Visible = true;
                         buttonLogOut.Visible = true;
                         Desing();
                         justLoggedIn = true;
