@@ -119,8 +119,6 @@ namespace galvaRio
                     try
                     {
                         string publicIpAddresss = await GetPublicIPAddressAsync();
-
-                        // ✅ Directly send email
                         await SendSupportEmailAsync(publicIpAddresss);
                     }
                     catch (Exception ex)
@@ -637,8 +635,7 @@ namespace galvaRio
 
                 await ExtractZipWithProgressAsync();
 
-                string UserDetails = UserResponsePath;
-                if (File.Exists(UserDetails))
+                if (File.Exists(UserResponsePath))
                 {
                     RunServices();   // install the new version
                 }

@@ -31,7 +31,7 @@ namespace galvaRio
         private void Desing()
         {
             int Radius = 40;
-            Rectangle Rect = new Rectangle(ClientRectangle.X, ClientRectangle.Y, ClientRectangle.Width, ClientRectangle.Height);
+            Rectangle Rect = ClientRectangle;
             GraphicsPath Gp = new GraphicsPath();
             Gp.AddArc(Rect.X, Rect.Y, Radius, Radius, 180, 90);
             Gp.AddArc(Rect.Right - Radius, Rect.Y, Radius, Radius, 270, 90);
