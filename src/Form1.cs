@@ -25,11 +25,11 @@ namespace galvaRio
     {
         private readonly string localFilePath = @"C:\ProgramData\Autodesk\ApplicationPlugins\";
         private readonly string extractFolder = @"C:\ProgramData\Autodesk\ApplicationPlugins\";
-        private string DownlodFileName = "";
+        private string DownloadFileName = "";
         private string downloadUrl = "";          // download URL returned by the update service
         private readonly string iFMeetsFolder = @"C:\ProgramData\Autodesk\ApplicationPlugins\iFMeets";
         private readonly string iFMeetsExePath = @"C:\ProgramData\Autodesk\ApplicationPlugins\iFMeets\iFMeets.Desktop.exe";
-        private DataTable DT = new DataTable();
+        private DataTable componentsTable = new DataTable();
         private DataTable Details_DT = new DataTable();
         bool servicesBusy = false;
         bool justLoggedIn = false;
@@ -54,7 +54,7 @@ namespace galvaRio
             InitializeComponent();
 
         }
-        private void Desing()
+        private void Design()
         {
             SetRoundedRegion(buttonNavis, 10);
             SetRoundedRegion(buttonRevit, 10);
@@ -118,8 +118,8 @@ namespace galvaRio
                 {
                     try
                     {
-                        string publicIpAddresss = await GetPublicIPAddressAsync();
-                        await SendSupportEmailAsync(publicIpAddresss);
+                        string publicIpAddress = await GetPublicIPAddressAsync();
+                        await SendSupportEmailAsync(publicIpAddress);
                     }
                     catch (Exception ex)
                     {
@@ -143,8 +143,8 @@ namespace galvaRio
             if (chklogin_ == true)
             {
                 buttonLogOut.Visible = true;
-                Desing();
-                await GetPulginVersion();
+                Design();
+                await GetPluginVersion();
             }
             else
             {
@@ -154,24 +154,24 @@ namespace galvaRio
                 if (result == DialogResult.OK)
                 {
                     buttonLogOut.Visible = true;
-                    Desing();
+                    Design();
                     justLoggedIn = true;
-                    await GetPulginVersion();
+                    await GetPluginVersion();
                 }
                 else if (result == DialogResult.Abort)
                 {
-                    DialogResult result1 = login.ShowDialog();
+                    DialogResult retryResult = login.ShowDialog();
                     // Login form was opened again after retry
-                    if (result1 == DialogResult.Cancel)
+                    if (retryResult == DialogResult.Cancel)
                     {
                         Close();
                     }
-                    else if (result1 == DialogResult.OK)
+                    else if (retryResult == DialogResult.OK)
                     {
                         buttonLogOut.Visible = true;
-                        Desing();
+                        Design();
                         justLoggedIn = true;
-                        await GetPulginVersion();
+                        await GetPluginVersion();
                     }
                 }
                 else
@@ -206,13 +206,13 @@ namespace galvaRio
                 return false; // Exception
             }
         }
-        private async Task SendSupportEmailAsync(string publicIpAddresss)
+        private async Task SendSupportEmailAsync(string publicIpAddress)
         {
             string subject = "Service";
             string body =
                 $"User is unable to access the service.\n\n" +
                 $"Details:\n" +
-                $"Public IP Address: {publicIpAddresss}\n" +
+                $"Public IP Address: {publicIpAddress}\n" +
                 $"Machine Name: {Environment.MachineName}\n" +
                 $"User Name: {Environment.UserName}\n" +
                 $"Date: {DateTime.Now:yyyy-MM-dd HH:mm:ss}\n\n" +
@@ -331,7 +331,7 @@ namespace galvaRio
             }
         }
 
-        private async Task GetPulginVersion()
+        private async Task GetPluginVersion()
         {
             labelServicesMsg.Text = "";
             string Vnavis = "";
@@ -382,7 +382,7 @@ namespace galvaRio
             }
             try
             {
-                DT = InstallerApiClient.ToDataTable(await InstallerApiClient.GetLatestComponentsAsync());
+                componentsTable = InstallerApiClient.ToDataTable(await InstallerApiClient.GetLatestComponentsAsync());
             }
             catch (Exception ex)
             {
@@ -392,7 +392,7 @@ namespace galvaRio
             }
 
 
-            foreach (DataRow row in DT.Rows)
+            foreach (DataRow row in componentsTable.Rows)
             {
                 string name = row["name"].ToString();
                 if (name == "Navisworks Manage")
@@ -485,7 +485,7 @@ namespace galvaRio
                 if (result == DialogResult.Yes)
                 {
                     InstallerDownload release = await InstallerApiClient.GetDownloadUrlAsync("Navisworks Manage");
-                    DownlodFileName = release.FileName;
+                    DownloadFileName = release.FileName;
                     downloadUrl = release.DownloadUrl;
                     labelMsg.Text = "";
                     progressBar1.Value = 0;
@@ -618,7 +618,7 @@ namespace galvaRio
             {
                 labelServicesMsg.Text = "";
                 InstallerDownload release = await InstallerApiClient.GetDownloadUrlAsync("BackgroundService");
-                DownlodFileName = release.FileName;
+                DownloadFileName = release.FileName;
                 downloadUrl = release.DownloadUrl;
                 labelMsg.Text = "";
                 progressBar1.Value = 0;
@@ -680,7 +680,7 @@ namespace galvaRio
                 if (result == DialogResult.Yes)
                 {
                     InstallerDownload release = await InstallerApiClient.GetDownloadUrlAsync("Revit");
-                    DownlodFileName = release.FileName;
+                    DownloadFileName = release.FileName;
                     downloadUrl = release.DownloadUrl;
                     labelMsg.Text = "";
                     progressBar1.Value = 0;
@@ -720,8 +720,8 @@ namespace galvaRio
                 // folders. Delete one left by an earlier run before downloading over it.
                 try
                 {
-                    string zip = localFilePath + DownlodFileName;
-                    if (!string.IsNullOrEmpty(DownlodFileName) && File.Exists(zip))
+                    string zip = localFilePath + DownloadFileName;
+                    if (!string.IsNullOrEmpty(DownloadFileName) && File.Exists(zip))
                     {
                         File.SetAttributes(zip, FileAttributes.Normal);
                         File.Delete(zip);
@@ -731,7 +731,7 @@ namespace galvaRio
 
                 progressBar1.Maximum = 100;
                 var progress = new Progress<int>(p => progressBar1.Value = p);
-                await CopyDownloadToFileAsync(localFilePath + DownlodFileName, progress);
+                await CopyDownloadToFileAsync(localFilePath + DownloadFileName, progress);
                 progressBar1.Value = 100;
                 labelMsg.Text = "";
             }
@@ -843,7 +843,7 @@ namespace galvaRio
                 labelMsg.Text = "ExtractFolder...";
                 progressBar1.Value = 0;
 
-                using (ZipArchive archive = ZipFile.OpenRead(localFilePath + DownlodFileName))
+                using (ZipArchive archive = ZipFile.OpenRead(localFilePath + DownloadFileName))
                 {
                     int totalEntries = archive.Entries.Count;
                     int processed = 0;
@@ -996,10 +996,10 @@ namespace galvaRio
             bool logchk = false;
             try
             {
-                string extractFolder1 = @"C:\Users\Public\Integrator_IMP";
-                if (!Directory.Exists(extractFolder1))
+                string integratorFolder = @"C:\Users\Public\Integrator_IMP";
+                if (!Directory.Exists(integratorFolder))
                 {
-                    Directory.CreateDirectory(extractFolder1);
+                    Directory.CreateDirectory(integratorFolder);
                 }
 
                 localUserDetailsPath = UserResponsePath;
@@ -1040,22 +1040,22 @@ namespace galvaRio
                 if (result == DialogResult.OK)
                 {
                     justLoggedIn = true;
-                    await GetPulginVersion();
+                    await GetPluginVersion();
                 }
                 else if (result == DialogResult.Abort)
                 {
-                    DialogResult result1 = login.ShowDialog();
+                    DialogResult retryResult = login.ShowDialog();
                     // Login form was opened again after retry
-                    if (result1 == DialogResult.Cancel)
+                    if (retryResult == DialogResult.Cancel)
                     {
                         Close();
                     }
-                    else if (result1 == DialogResult.OK)
+                    else if (retryResult == DialogResult.OK)
                     {
                         buttonLogOut.Visible = true;
-                        Desing();
+                        Design();
                         justLoggedIn = true;
-                        await GetPulginVersion();
+                        await GetPluginVersion();
                     }
                 }
                 else
@@ -1118,7 +1118,7 @@ namespace galvaRio
 
                 // One bundle: iFMeets (desktop app) plus the MeetingDetector.
                 downloadUrl = IFMeetsBundleUrl;
-                DownlodFileName = IFMeetsZipName;
+                DownloadFileName = IFMeetsZipName;
 
                 labelMsg.Text = "";
                 progressBar1.Value = 0;

@@ -15,8 +15,8 @@ namespace galvaRio
     {
         readonly string localFilePath = @"C:\ProgramData\Autodesk\ApplicationPlugins\";
         readonly string extractFolder = @"C:\ProgramData\Autodesk\ApplicationPlugins\";
-        private string DownlodFileName = "";
-        private string FileVresion = "";
+        private string DownloadFileName = "";
+        private string FileVersion = "";
         private string downloadUrl = "";
         DataTable Details_DT = new DataTable();
         private IContainer components = null;
@@ -28,7 +28,7 @@ namespace galvaRio
         }
 
 
-        private void Desing()
+        private void Design()
         {
             int Radius = 40;
             Rectangle Rect = ClientRectangle;
@@ -44,7 +44,7 @@ namespace galvaRio
         Timer timer;
         private void WellCome_Load(object sender, EventArgs e)
         {
-            Desing();
+            Design();
             timer = new Timer();
             timer.Interval = 5000;
             timer.Tick += Timer_Tick;
@@ -64,11 +64,11 @@ namespace galvaRio
             try
             {
                 var response = await InstallerApiClient.GetDownloadUrlAsync("BackgroundService");
-                DownlodFileName = response.FileName;
-                FileVresion = response.Version;
+                DownloadFileName = response.FileName;
+                FileVersion = response.Version;
                 downloadUrl = response.DownloadUrl;
-                var filePathNavis = @"C:\ProgramData\Autodesk\ApplicationPlugins\zenvoNia Services\";
-                if (!Directory.Exists(filePathNavis))
+                var servicesFolder = @"C:\ProgramData\Autodesk\ApplicationPlugins\zenvoNia Services\";
+                if (!Directory.Exists(servicesFolder))
                 {
                    await DownloadFileWithProgressAsync();
                    await ExtractZipWithProgressAsync();
@@ -92,7 +92,7 @@ namespace galvaRio
                 {
                     response.EnsureSuccessStatusCode();
                     using (Stream responseStream = await response.Content.ReadAsStreamAsync())
-                    using (FileStream fileStream = new FileStream(localFilePath + DownlodFileName, FileMode.Create, FileAccess.Write, FileShare.None))
+                    using (FileStream fileStream = new FileStream(localFilePath + DownloadFileName, FileMode.Create, FileAccess.Write, FileShare.None))
                     {
                         await responseStream.CopyToAsync(fileStream);
                     }
@@ -106,7 +106,7 @@ namespace galvaRio
         {
             if (Directory.Exists(localFilePath))
             {
-                using (ZipArchive archive = ZipFile.OpenRead(localFilePath + DownlodFileName))
+                using (ZipArchive archive = ZipFile.OpenRead(localFilePath + DownloadFileName))
                 {
                     int totalEntries = archive.Entries.Count;
 
